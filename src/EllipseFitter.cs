@@ -203,7 +203,7 @@ namespace Rendario.LsqFitters
             Matrix C = new Matrix(D.Columns(), D.Columns());
             C[0][2] = 2;
             C[1][1] = -1;
-            C[2][1] = 2;
+            C[2][0] = 2;
 
             // S must be invertible, which needs enough points in general position.
             Matrix S = (D.Transpose()) * D;
