@@ -18,10 +18,9 @@ namespace Rendario.LsqFitters
         }
         public double[] FitThePolynomial(List<PointF> data, int degree)
         {
-            // Allows data.Count == degree, which leaves fewer rows than the degree + 1 unknowns.
-            if (data.Count < degree)
+            if (data.Count < degree + 1)
             {
-                throw new ArithmeticException(string.Format("There must be at least {0} data points, for a degree {1} fit", degree, degree));
+                throw new ArithmeticException(string.Format("There must be at least {0} data points, for a degree {1} fit", degree + 1, degree));
             }
 
             int rows = data.Count;
