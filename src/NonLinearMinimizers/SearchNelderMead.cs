@@ -38,7 +38,7 @@ namespace Rendario.NonLinearMinimizers
 
             double[][] simplex = new double[n + 1][];
             double[] errors = new double[n + 1];
-            for (int i = 0; i <= n && !mCancelled; i++)
+            for (int i = 0; i <= n; i++)
             {
                 simplex[i] = (double[])mInitialGuess.Clone();
                 if (i > 0)
@@ -127,7 +127,7 @@ namespace Rendario.NonLinearMinimizers
                     else
                     {
                         // shrink every vertex halfway towards the best one
-                        for (int i = 0; i <= n && !mCancelled; i++)
+                        for (int i = 0; i <= n; i++)
                         {
                             if (i != best)
                             {
@@ -160,9 +160,14 @@ namespace Rendario.NonLinearMinimizers
 
         /// <summary>
         /// Calls back for the error at a point, keeping the best point seen and any cancel request.
+        /// Once cancelled it calls back no more, and the point counts as infinitely bad.
         /// </summary>
         private double Evaluate(double[] point)
         {
+            if (mCancelled)
+            {
+                return double.PositiveInfinity;
+            }
             double error;
             bool cancelRequest;
             mCallback(point, out error, out cancelRequest);
@@ -171,7 +176,7 @@ namespace Rendario.NonLinearMinimizers
                 mBestError = error;
                 mBestPoint = point;
             }
-            mCancelled = mCancelled || cancelRequest;
+            mCancelled = cancelRequest;
             return error;
         }
     }
