@@ -31,6 +31,12 @@ namespace Rendario.LsqFitters
             // Six coefficients means at least six distinct points per fit.
             int numPointsInEllipseFit = 6;
 
+            // Each fit draws one point more than that, so fewer distinct points could never be drawn.
+            if (new HashSet<Point>(ellipsePoints).Count <= numPointsInEllipseFit)
+            {
+                throw new InvalidOperationException("Less than seven distinct points were found");
+            }
+
             Random r = new Random();
             for (int i = 0; i < mcTrials; i++)
             {
@@ -38,8 +44,7 @@ namespace Rendario.LsqFitters
 
                 HashSet<Point> setOfPoints = new HashSet<Point>();
 
-                // The <= makes the loop gather seven distinct points. It never ends if the list
-                // has fewer distinct points than that.
+                // The <= makes the loop gather seven distinct points, which the check above ensures.
                 while (randCount <= numPointsInEllipseFit)
                 {
                     Point randomPt = ellipsePoints[r.Next(0, ellipsePoints.Count)];

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Threading.Tasks;
 using Rendario.AppliedMath;
 using Rendario.LsqFitters;
 using Xunit;
@@ -73,6 +74,18 @@ namespace Rendario.LsqFitters.Tests
             Assert.InRange(parms.CenterY, 39, 41);
             Assert.InRange(parms.AxisA, 29, 31);
             Assert.InRange(parms.AxisB, 14, 16);
+        }
+
+        [Fact]
+        public void FitTheEllipseMCRejectsFewerThanSevenDistinctPoints()
+        {
+            List<Point> points = EllipsePoints(50, 40, 30, 15, 0.3, 6);
+            points.AddRange(points);
+
+            Task<double[]> fit = Task.Run(() => new EllipseFitter().FitTheEllipseMC(points, 10, 2, 50));
+
+            AggregateException e = Assert.Throws<AggregateException>(() => fit.Wait(TimeSpan.FromSeconds(10)));
+            Assert.IsType<InvalidOperationException>(e.InnerException);
         }
 
         [Fact]
