@@ -146,7 +146,7 @@ namespace Rendario.LsqFitters
         {
             // to make processing faster, we only use three out of all the avaliable points on the circle, and only move forward if they aren't the same point.
 
-            if (pointlist.Count <= 3)
+            if (pointlist.Count < 3)
             {
                 throw new InvalidOperationException("Less than three border pixels were found");
             }
