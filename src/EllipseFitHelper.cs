@@ -28,7 +28,7 @@ namespace Rendario.LsqFitters
             double AxisLength2 = (b * b - a * c) * (-Math.Sqrt((a - c) * (a - c) + 4 * b * b) - (a + c));
 
            
-            // When a equals c, no branch runs and AxisAngle stays at its default.
+            // A circle (b = 0 and a = c) has no axis direction, so no branch runs and AxisAngle stays 0.
             if (b == 0 && a < c)
             {
                 parms.AxisAngle = 0;
@@ -41,7 +41,7 @@ namespace Rendario.LsqFitters
             {
                 parms.AxisAngle = 0.5 * Math.Atan(2 * b / (a - c));
             }
-            else if (b != 0 && a > c)
+            else if (b != 0 && a >= c)
             {
                 parms.AxisAngle = Math.PI / 2 + 0.5 * Math.Atan(2 * b / (a - c));
             }
