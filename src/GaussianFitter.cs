@@ -38,15 +38,15 @@ namespace Rendario.LsqFitters
             {
             }
             // now call nelder mead
-            SearchNelderMead nlMin1 = new SearchNelderMead();
-            nlMin1.Initialize(initialGuess, delta, .001, 10000, calcError);
+            SearchNelderMead nelderMead = new SearchNelderMead();
+            nelderMead.Initialize(initialGuess, delta, .001, 10000, calcError);
             
-            SearchStatus status = nlMin1.DoSearch();
+            SearchStatus status = nelderMead.DoSearch();
 
            // now call nelder mead
-            nlMin1.Initialize(status.Parameters, delta, .001, 10000, calcError);
+            nelderMead.Initialize(status.Parameters, delta, .001, 10000, calcError);
             
-             status = nlMin1.DoSearch();
+            status = nelderMead.DoSearch();
             GaussianFitFunctor f = new GaussianFitFunctor(_dataForFitX, status.Parameters[1], status.Parameters[2], status.Parameters[3], status.Parameters[0]);
 
             GaussianFitResult gaussFitResult = new GaussianFitResult();
@@ -127,8 +127,7 @@ namespace Rendario.LsqFitters
                     max = y[i];
                 }
             }
-            double amp = yo;
-            double mean = max - yo;
+            double amp = max - yo;
 
             double[] yo_sub = new double[arraySize];
 
@@ -179,9 +178,9 @@ namespace Rendario.LsqFitters
                 varSqr += yo_final[i] * (x[i] - meanAvg) * (x[i] - meanAvg);
             }
 
-            double var = System.Math.Sqrt(varSqr / denominator2);
+            double sigma = System.Math.Sqrt(varSqr / denominator2);
 
-            double[] initialGuess = { amp, mean, meanAvg, var };
+            double[] initialGuess = { yo, amp, meanAvg, sigma };
 
             return initialGuess;
         }
