@@ -77,18 +77,18 @@ namespace Rendario.LsqFitters
             }
             avgY /= size;
 
-            double estimatedVal = 0;
-            double parms = 0;
+            double sse = 0;
+            double sst = 0;
             for (int i = 0; i < size; i++)
             {
                 double val = functor.getEstimatedValue(i);
-                estimatedVal += (val - dataY[i]) * (val - dataY[i]);
-                parms += (dataY[i] - avgY) * (dataY[i] - avgY);
+                sse += (val - dataY[i]) * (val - dataY[i]);
+                sst += (dataY[i] - avgY) * (dataY[i] - avgY);
 
             }
 
             // 1 - SSE/SST. Constant data gives SST 0 and a result of NaN or infinity.
-            return 1 - (estimatedVal / parms);
+            return 1 - (sse / sst);
         }
 
         public static double GetRMSDError(IFunctor functor, IList<double> measuredData)
