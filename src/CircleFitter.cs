@@ -202,18 +202,18 @@ namespace Rendario.LsqFitters
 
 
                                 // this moves it into a normalized plot scale, units are per loop interval, but could be relative or anything, all that matters is its proportional
-                                double x0 = (double)((x0pix) / (double)(plotscale));
+                                double x0 = x0pix / plotscale;
                                 // Example: plotscale 2 and a center at pixel 40 land at grid
                                 // coordinate 20.
-                                double y0 = (double)((y0pix) / (double)(plotscale));
+                                double y0 = y0pix / plotscale;
 
 
                                 // deciphers where it goes in the votes matrix
-                                int x0n = (int)(x0 + ((double)(plotrange / 2)) + 0.5);
+                                int x0n = (int)(x0 + plotrange / 2 + 0.5);
                                 // Adding half of plotrange moves zero to the grid middle, and +0.5
                                 // rounds non-negative values. Example: plotrange 100 and x0 20
                                 // give cell 70.
-                                int   y0n = (int)(y0 + ((double)(plotrange / 2)) + 0.5);
+                                int y0n = (int)(y0 + plotrange / 2 + 0.5);
 
 
                                 // this condition sees if it is within plot range, we do this so it doesn't try to point to an index out of the array

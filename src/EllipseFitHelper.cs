@@ -101,7 +101,7 @@ namespace Rendario.LsqFitters
         public double getEstimatedValue(int index)
         {
             // get the angle from the center to the ellipse at the point
-            double angleAtPtWrtCenter = System.Math.Atan2((double)(mData[index].Y - ellipseParms.CenterY ), (double)(mData[index].X - ellipseParms.CenterX)) - ellipseParms.AxisAngle;
+            double angleAtPtWrtCenter = System.Math.Atan2(mData[index].Y - ellipseParms.CenterY, mData[index].X - ellipseParms.CenterX) - ellipseParms.AxisAngle;
 
             double distFromCenter = (ellipseParms.AxisB * ellipseParms.AxisA) / System.Math.Sqrt(System.Math.Pow(ellipseParms.AxisB * System.Math.Cos(angleAtPtWrtCenter), 2) + Math.Pow(ellipseParms.AxisA * System.Math.Sin(angleAtPtWrtCenter), 2));
 

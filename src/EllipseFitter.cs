@@ -168,7 +168,7 @@ namespace Rendario.LsqFitters
             Matrix D = new Matrix(ellipsePoints.Count, 4);
             for (int i = 0; i < ellipsePoints.Count; i++)
             {
-                double xx = ((double)ellipsePoints[i].X - Origin.X);
+                double xx = ellipsePoints[i].X - Origin.X;
                 double yy = ellipsePoints[i].Y - Origin.Y;
                 D[i][0] = xx * xx;
                 D[i][1] = xx * yy;
