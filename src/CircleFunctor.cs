@@ -26,7 +26,7 @@ namespace Rendario.LsqFitters
         {
             Point pt = mData[index];
             // Only the center is read, so the result does not depend on the radius.
-            double dist = Math.Sqrt(Math.Pow(pt.X - circleParms.CenterX, 2) + Math.Pow(mData[index].Y - circleParms.CenterY, 2));
+            double dist = Math.Sqrt(Math.Pow(pt.X - circleParms.CenterX, 2) + Math.Pow(pt.Y - circleParms.CenterY, 2));
             return dist;
         }
 
